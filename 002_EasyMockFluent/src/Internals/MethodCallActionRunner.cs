@@ -1,77 +1,52 @@
 using System;
-using System.Collections.Generic;
 
-namespace EasyMock.Fluent.Internals
-{
+namespace EasyMock.Fluent.Internals {
     /// <summary>
-    /// Represents a collection of actions, which can be run in the order of their inclusion.
+    /// Chains the callbacks set up for one mocked method; each call runs them in the order they
+    /// were added.
     /// </summary>
-    /// <remarks>The given actions must have same signature: 'actionX(string,object[])'.
-    /// You also specify a last action, which will be included at the BEGINING of the ordered action list.
-    /// Please note that adding the last action is optional.</remarks>
-    internal class MethodCallActionRunner
-    {
-        List<Func<string, object[], object>> Actions = new List<Func<string, object[], object>>();
-        
-        readonly string MethodName;
+    internal class MethodCallActionRunner {
+        private readonly string MethodNameField;
+        protected Func<string, object[], object> ProcessActionField;
 
-        /// <summary>
-        /// This action is stored first, so it runs last and its value is the one returned.
-        /// </summary>
-        public MethodCallActionRunner(string MethodName, Func<string, object[], object> @lastAction)
-        {
-            Actions.Add(@lastAction);
-            this.MethodName = MethodName;
+        public bool OffersResult { get; protected set; }
+
+        public MethodCallActionRunner(string methodName) {
+            this.MethodNameField = methodName;
         }
-
-        public MethodCallActionRunner(string MethodName)
-        {
-            this.MethodName = MethodName;
-        }
-
-        public Func<string, object[], object> LastAction
-        { 
-            get
-            {
-                if (Actions.Count == 0) return null;
-                return Actions[0];
+        public void Add(Func<string, object[], object> func) {
+            Func<string, object[], object> old = ProcessActionField;
+            ProcessActionField = func;
+            if(old != null) {
+                // Runs every earlier func, drops its result and returns only the newest func's
+                // result.
+                ProcessActionField = (s, o) => {
+                    old(s, o);
+                    return func(s, o);
+                };
             }
-            // Appends the value rather than replacing index 0, so the getter returns the value
-            // only when the list was empty before.
-            set
-            {
-                Actions.Add(value);
-            }
-        }
-        
-        public void Add(Func<string, object[], object> action)
-        {
-            Actions.Add(action);
-            // Stays true once set. After any Func is added, the runner's result replaces the
-            // handler's previous result.
+            // Only a func supplies a result; an action alone leaves this false.
             OffersResult = true;
         }
-
-        public bool OffersResult  { get; private set; } //this property is set to true when an Func<string,objectp[],object> etc. is registered
-
-        public void Add(Action action)
-        {
-            Actions.Add((a,b)=>{ action(); return null;});
-        }
-
-        public object Run(object[] arguments)
-        {
-            //this method is run when the MockHandler receives notification
-            // to handle a method call that matches the one this runner has subscribed to
-            object rslt = null;
-            // Counts down so that the earliest added action runs last. Its value, or null from a
-            // plain Action, is what Run returns.
-            for (int i = Actions.Count; i > 0; )
-            {
-                i--;
-                rslt  = Actions[i](MethodName, arguments);
+        public void Add(Action action) {
+            Func<string, object[], object> old = ProcessActionField;
+            if(old == null)
+                ProcessActionField = (s, o) => { action(); return null; };
+            else {
+                // Actions keep the result of the chain before them, so an action added later never
+                // replaces it.
+                ProcessActionField = (s, o) => {
+                    var result = old(s, o);
+                    action();
+                    return result;
+                };
             }
-            return rslt;
+        }
+        /// <summary>
+        /// Throws if nothing was added, since the chain is still null.
+        /// </summary>
+        internal object Run(object[] arguments) {
+            return ProcessActionField(MethodNameField, arguments);
         }
     }
 }
