@@ -409,5 +409,61 @@ namespace EasyMock.Tests
             Assert.AreEqual(10, returns.Integer);
                 
         }
+
+        [TestMethod]
+        public void ItIsInRangeAndIsFilterArguments()
+        {
+            // The catch-all comes first, so a later setup that matches wins.
+            IFoo foo = new FluentMock<IFoo>()
+                .Setup(x => x.Process(It.IsAny<int>())).Returns(0)
+                .Setup(x => x.Process(It.IsInRange(1, 3))).Returns(1)
+                .Setup(x => x.Process(It.IsInRange(10, 20, true))).Returns(2)
+                .Setup(x => x.Process(It.Is<int>(v => v > 100))).Returns(3)
+                .CreateObject();
+
+            Assert.AreEqual(1, foo.Process(1));
+            Assert.AreEqual(1, foo.Process(3));
+            Assert.AreEqual(0, foo.Process(4));
+            Assert.AreEqual(0, foo.Process(10));
+            Assert.AreEqual(2, foo.Process(11));
+            Assert.AreEqual(0, foo.Process(20));
+            Assert.AreEqual(3, foo.Process(101));
+            Assert.AreEqual(0, foo.Process(100));
+        }
+
+        [TestMethod]
+        public void ReturnsFuncIsEvaluatedOnEachCall()
+        {
+            int next = 1;
+            IFoo foo = new FluentMock<IFoo>().Setup(x => x.Process(It.IsAny<int>())).Returns(() => next).CreateObject();
+
+            Assert.AreEqual(1, foo.Process(0));
+            next = 2;
+            Assert.AreEqual(2, foo.Process(0));
+        }
+
+        [TestMethod]
+        public void ThrowsAfterCallbackRunsTheCallbackThenThrowsThatException()
+        {
+            bool called = false;
+            InvalidOperationException error = new InvalidOperationException();
+            IFoo foo = new FluentMock<IFoo>().Setup(x => x.DoSomething()).Callback(() => called = true).Throws(error).CreateObject();
+
+            Assert.AreSame(error, Assert.ThrowsExactly<InvalidOperationException>(() => foo.DoSomething()));
+            Assert.IsTrue(called);
+        }
+
+        [TestMethod]
+        public void SetupsThatCannotBeInterceptedThrowArgumentException()
+        {
+            FluentMock<IFooGetSetProperty> properties = FluentMock.Create<IFooGetSetProperty>();
+            FluentMock<IFoo> foo = FluentMock.Create<IFoo>();
+            string arg = "1";
+
+            Assert.ThrowsExactly<ArgumentException>(() => properties.Setup(x => x.MyIntProperty2));
+            Assert.ThrowsExactly<ArgumentException>(() => foo.Setup(x => x.Process(arg)));
+            Assert.ThrowsExactly<ArgumentException>(() => foo.SetupProperty(x => x.Process(1)));
+            Assert.ThrowsExactly<ArgumentException>(() => properties.SetupSet(x => 1));
+        }
     }
 }
