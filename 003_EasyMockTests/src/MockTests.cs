@@ -46,15 +46,10 @@ namespace EasyMock.Tests
             foo.DoSomething();
             CollectionAssert.AreEqual(new[] { "Func Process", "Action DoSomething" }, handler.Calls);
             Assert.AreEqual(0, handler.LastArguments.Length);
-        }
 
-        [TestMethod]
-        public void CreateInstanceImplementsEveryInterface()
-        {
-            object foo = Mock.CreateInstance(new RecordingHandler(), new[] { typeof(IFoo), typeof(IFoo2) });
-
-            Assert.IsInstanceOfType(foo, typeof(IFoo));
-            Assert.IsInstanceOfType(foo, typeof(IFoo2));
+            object both = Mock.CreateInstance(handler, new[] { typeof(IFoo), typeof(IFoo2) });
+            Assert.IsInstanceOfType(both, typeof(IFoo));
+            Assert.IsInstanceOfType(both, typeof(IFoo2));
         }
 
         [TestMethod]

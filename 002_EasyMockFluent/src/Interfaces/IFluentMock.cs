@@ -38,6 +38,7 @@ namespace EasyMock.Fluent.Interfaces
         MethodCall<FluentMockEx<T>> Setup(Expression<Action<T>> action);
 
         MethodCallWithFlexibleCallback<FluentMockEx<T>, TResult> SetupGet<TResult>(Expression<Func<T, TResult>> action);
+
         /// <summary>
         /// Takes a plain delegate rather than an expression.
         /// </summary>
