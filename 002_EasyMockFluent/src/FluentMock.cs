@@ -130,10 +130,10 @@ namespace EasyMock.Fluent
 
         public IFluentMock<T> SetupAllProperties()
         {
-            // Each property starts from a null value. For a value-type property, a getter called
-            // before any set returns null through CastOrUnbox.
+            // Each property starts from its type's default: null, or zero for a value type, so a
+            // getter called before any set can be unboxed.
             foreach (PropertyInfo p in typeof(T).GetProperties())
-                Handler.EnablePropertyBehavior(GetPropertyInfo(p.Name), null);
+                Handler.EnablePropertyBehavior(GetPropertyInfo(p.Name), p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : null);
             return this;
         }
 

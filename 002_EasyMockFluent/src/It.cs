@@ -14,8 +14,8 @@ namespace EasyMock.Fluent
 
         public static T IsAny<T>()
         {
-            // Matches null or exactly T. A value of a subtype of T does not match.
-            LastMatch = new Match<T>(v => v == null || v.GetType() == typeof(T));
+            // Matches null or any value of T, including a subtype or an implementation of T.
+            LastMatch = new Match<T>(v => v == null || typeof(T).IsAssignableFrom(v.GetType()));
             return default(T);
         }
 

@@ -225,6 +225,8 @@ namespace EasyMock.Tests
                 .SetupAllProperties()
                 .CreateObject();
 
+            // Before any write, a value-type property reads as its default.
+            Assert.AreEqual(0, foo.MyIntProperty2);
             foo.MyProperty2 = "Jane";
             foo.MyIntProperty2 = 10;
 
@@ -429,6 +431,10 @@ namespace EasyMock.Tests
             Assert.AreEqual(0, foo.Process(20));
             Assert.AreEqual(3, foo.Process(101));
             Assert.AreEqual(0, foo.Process(100));
+
+            // IsAny of an interface matches any object that implements it.
+            IFooConsumer consumer = new FluentMock<IFooConsumer>().Setup(x => x.Consume(It.IsAny<IFoo2>())).Returns(1).CreateObject();
+            Assert.AreEqual(1, consumer.Consume(new FluentMock<IFoo2>().CreateObject()));
         }
 
         [TestMethod]

@@ -18,6 +18,11 @@ namespace EasyMock.Tests
         void DoSomething2();
     }
 
+    public interface IFooConsumer
+    {
+        int Consume(IFoo2 foo);
+    }
+
     /// <summary>
     /// Getter-only properties, for checking that mocks can be made with no setters.
     /// </summary>

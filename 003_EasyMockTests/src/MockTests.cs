@@ -2,6 +2,7 @@ namespace EasyMock.Tests
 {
     using System;
     using System.Collections.Generic;
+    using System.Threading.Tasks;
     using Microsoft.VisualStudio.TestTools.UnitTesting;
 
     /// <summary>
@@ -50,6 +51,9 @@ namespace EasyMock.Tests
             object both = Mock.CreateInstance(handler, new[] { typeof(IFoo), typeof(IFoo2) });
             Assert.IsInstanceOfType(both, typeof(IFoo));
             Assert.IsInstanceOfType(both, typeof(IFoo2));
+
+            // Mocks created at the same time on several threads each keep their own handler.
+            Parallel.For(0, 200, i => Assert.AreEqual(i, Mock.CreateInstance<IFoo>(new RecordingHandler { Result = i }).Process(0)));
         }
 
         [TestMethod]

@@ -10,10 +10,10 @@ namespace EasyMock
     public static class Mock
     {
         /// <summary>
-        /// This static field is reassigned by each CreateInstance. The constructor and method
-        /// bodies emitted for one type must use the field of that same type, so concurrent creation
-        /// interleaves badly.
+        /// This field is reassigned by each CreateInstance. The constructor and method bodies
+        /// emitted for one type must use the field of that same type, so each thread keeps its own.
         /// </summary>
+        [ThreadStatic]
         static FieldBuilder hfield;
 
         /// <summary>

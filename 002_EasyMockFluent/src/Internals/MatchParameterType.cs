@@ -7,7 +7,7 @@ namespace EasyMock.Fluent.Internals
         /// </summary>
         public static Match<T> Any<T>()
         {
-            return new Match<T>(v => v == null || v.GetType() == typeof(T));
+            return new Match<T>(v => v == null || typeof(T).IsAssignableFrom(v.GetType()));
         }
     }
 }
