@@ -139,8 +139,7 @@ namespace EasyMock.Fluent
 
         public MethodCall<FluentMockEx<T>, TResult> Setup<TResult>(Expression<Func<T, TResult>> func)
         {
-            LambdaExpression l = (LambdaExpression)func;
-            MethodCallExpression methodCall = l.ToMethodCall();
+            MethodCallExpression methodCall = func.ToMethodCall();
             CheckMethodCall(methodCall);
             FluentMockEx<T> fme = new FluentMockEx<T>(Handler);
             // Passing Ancestor on lets the returned fluent mock still create an object with all of
@@ -153,8 +152,7 @@ namespace EasyMock.Fluent
 
         public MethodCall<FluentMockEx<T>> Setup(Expression<Action<T>> action)
         {
-            LambdaExpression l = (LambdaExpression)action;
-            MethodCallExpression methodCall = l.ToMethodCall();
+            MethodCallExpression methodCall = action.ToMethodCall();
             CheckMethodCall(methodCall);
             FluentMockEx<T> fme = new FluentMockEx<T>(Handler);
             MethodCall<FluentMockEx<T>> mc = new MethodCall<FluentMockEx<T>>(fme, methodCall.Method, methodCall.Arguments.ToArray<Expression>());
@@ -183,8 +181,7 @@ namespace EasyMock.Fluent
         public MethodCall<FluentMockEx<T>> SetupSet<TResult>(Func<T, TResult> action)
         {
             FluentMockHandler fmh = new FluentMockHandler();
-            T obj;
-            obj = Mock.CreateInstance<T>(fmh);
+            T obj = Mock.CreateInstance<T>(fmh);
             // If the action used an It method, LastMatch changes. Comparing it with the saved
             // reference tells an It condition apart from a plain value.
             Match previouslast = It.LastMatch;

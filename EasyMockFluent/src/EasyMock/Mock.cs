@@ -23,7 +23,7 @@ namespace EasyMock
         static FluentILGenerator EmitParamArrayBuilding(this FluentILGenerator il, MethodInfo minfo)
         {
             var pars = minfo.GetParameters();
-            int i = pars.Count<ParameterInfo>();
+            int i = pars.Length;
             il.Ldc_I4(i).NewArr(typeof(Object));
             if (i > 0)
             {
@@ -53,14 +53,13 @@ namespace EasyMock
         {
             // Only methods are copied. A property's accessors are included because GetMethods
             // returns get_ and set_ methods.
-            IEnumerable<MethodInfo> ms = interfaceType.GetMethods().Select(m => m);
-            foreach (MethodInfo minfo in ms) that.CreateMethodFrom(minfo).EmitMethod(minfo); 
+            foreach (MethodInfo minfo in interfaceType.GetMethods()) that.CreateMethodFrom(minfo).EmitMethod(minfo); 
             return that;
         }
         public static MethodInfo GetWriteLineMethodInfo(Type t)
         {
            MethodInfo mi =  typeof(Console).GetMethods().Where(mt => mt.Name.Equals("WriteLine"))
-                    .Where(mt => mt.GetParameters().Count() == 1)
+                    .Where(mt => mt.GetParameters().Length == 1)
                     .Where(mt => mt.GetParameters()[0].ParameterType == t).FirstOrDefault<MethodInfo>();
             // Falls back to the object overload when there is no WriteLine taking exactly t.
             if (mi == null) return GetWriteLineMethodInfo(typeof(Object));
@@ -85,16 +84,16 @@ namespace EasyMock
             // Must be set before the constructor and methods are emitted, because both reference
             // hfield.
             hfield = tbuilder.DefineField("HandlerField", typeof(MockHandler), FieldAttributes.Private);
-            TypeBuilder tbu = tbuilder.CreateDefaultConstructor();
-            foreach (Type t in types.ToArray() ) tbu = tbu.LoadMethodsFrom(t);
-            Type createdtype = tbu.CreateType();
+            tbuilder.CreateDefaultConstructor();
+            foreach (Type t in types) tbuilder.LoadMethodsFrom(t);
+            Type createdtype = tbuilder.CreateType();
             return Activator.CreateInstance(createdtype, new Object[] { handler });
         }
 
         public static TypeBuilder CreateDefaultConstructor(this TypeBuilder that)
         {
             ConstructorBuilder constructorBuilder = BuilderHelpers.CreateConstructorBuilder(that, new Type[] {typeof(MockHandler)});
-            ParameterBuilder pbuilder = constructorBuilder.DefineParameter(1, ParameterAttributes.In, "handler");
+            constructorBuilder.DefineParameter(1, ParameterAttributes.In, "handler");
             ConstructorInfo defaultctor = typeof(Object).GetConstructor(new Type[] { });
             FluentILGenerator il = constructorBuilder.GetILGenerator().AsFluent();
             // Stores the handler first, then calls the object constructor.

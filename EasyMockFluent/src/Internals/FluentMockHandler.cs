@@ -28,10 +28,9 @@ namespace EasyMock.Fluent.Internals
 
         private IEnumerable<MethodCall> GetMethodCall(string methodName, object[] arguments)
         {
-            var list = from m in Interceptors 
-                       where m.Matches(methodName, arguments)
-                       select m;
-            return list;
+            return from m in Interceptors 
+                   where m.Matches(methodName, arguments)
+                   select m;
         }
 
         public HandleLogEntryCollection Log { get; private set; }
@@ -41,13 +40,13 @@ namespace EasyMock.Fluent.Internals
             Log.Add(new HandleLogEntry { MethodName = methodname, Arguments = arguments, InvokedAsAction = false });
             // Interceptors run in the order they were registered. The value of the last one
             // offering a result wins, or null when none matches.
-            object rslt = null; // We return the last produced result.
+            object result = null;
             foreach (MethodCall mc in GetMethodCall(methodname, arguments))
             {
                 object o = mc.Runner.Run(arguments);
-                if (mc.Runner.OffersResult)  rslt = o;
+                if (mc.Runner.OffersResult)  result = o;
             }
-            return rslt;
+            return result;
         }
 
         public override void HandleAction(string methodname, object[] arguments)

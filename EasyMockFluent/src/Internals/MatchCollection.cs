@@ -16,7 +16,7 @@ namespace EasyMock.Fluent.Internals
         /// A constant becomes an equality match. Any other argument is taken to be an It call: it
         /// is run so that It.LastMatch records its condition, and that match is added.
         /// </summary>
-        public void LoadArguments(System.Linq.Expressions.Expression[] arguments)
+        public void LoadArguments(Expression[] arguments)
         {
             if (arguments == null) return;
             foreach (Expression ae in arguments)

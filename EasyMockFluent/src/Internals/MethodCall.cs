@@ -103,7 +103,7 @@ namespace EasyMock.Fluent.Internals
 
     public class MethodCall<TFluentMock, TResult>:MethodCallWithFlexibleCallback<TFluentMock, TResult> where TFluentMock: FluentMock
     {
-        public MethodCall(TFluentMock fmock, MethodInfo method, System.Linq.Expressions.Expression[] arguments)
+        public MethodCall(TFluentMock fmock, MethodInfo method, Expression[] arguments)
             : base(fmock, method, arguments)
         {
         }
