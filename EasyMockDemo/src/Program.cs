@@ -7,17 +7,17 @@ namespace EasyMock.Demo {
   #region Methods
   private static void Main(string[] args) {
    // Set only by the getter callback, so it records whether MyProperty was read.
-   bool cback = false;
+   bool callbackWasInvoked = false;
    
    var fooMock = new FluentMock<IFoo>().SetupProperty(foo => foo.MyProperty, 10)
-    .SetupGet(foo => foo.MyProperty).Callback(() => cback = true).CreateObject();
+    .SetupGet(foo => foo.MyProperty).Callback(() => callbackWasInvoked = true).CreateObject();
 
-      // This single read is what fires the callback; without it cback stays false and the program
-      // prints False.
+      // This single read is what fires the callback; without it callbackWasInvoked stays false and
+      // the program prints False.
       var answer = fooMock.MyProperty;
    
 
-   Console.WriteLine("done! {0} ", cback);
+   Console.WriteLine("done! {0} ", callbackWasInvoked);
 
    Console.ReadLine();
   }

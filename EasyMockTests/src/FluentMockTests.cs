@@ -252,7 +252,7 @@ namespace EasyMock.Tests
         }
 
         [TestMethod]
-        public void SetupPropertyCanDefineIntitialValues()
+        public void SetupPropertyCanDefineInitialValues()
         {
             // The second argument is the value a read returns before any write.
             IFooGetSetProperty foo = new FluentMock<IFooGetSetProperty>()

@@ -6,21 +6,21 @@ namespace EasyMock.Fluent.Internals {
     /// were added.
     /// </summary>
     internal class MethodCallActionRunner {
-        private readonly string MethodNameField;
-        protected Func<string, object[], object> ProcessActionField;
+        private readonly string MethodName;
+        protected Func<string, object[], object> ProcessAction;
 
         public bool OffersResult { get; protected set; }
 
         public MethodCallActionRunner(string methodName) {
-            this.MethodNameField = methodName;
+            this.MethodName = methodName;
         }
         public void Add(Func<string, object[], object> func) {
-            Func<string, object[], object> old = ProcessActionField;
-            ProcessActionField = func;
+            Func<string, object[], object> old = ProcessAction;
+            ProcessAction = func;
             if(old != null) {
                 // Runs every earlier func, drops its result and returns only the newest func's
                 // result.
-                ProcessActionField = (s, o) => {
+                ProcessAction = (s, o) => {
                     old(s, o);
                     return func(s, o);
                 };
@@ -29,13 +29,13 @@ namespace EasyMock.Fluent.Internals {
             OffersResult = true;
         }
         public void Add(Action action) {
-            Func<string, object[], object> old = ProcessActionField;
+            Func<string, object[], object> old = ProcessAction;
             if(old == null)
-                ProcessActionField = (s, o) => { action(); return null; };
+                ProcessAction = (s, o) => { action(); return null; };
             else {
                 // Actions keep the result of the chain before them, so an action added later never
                 // replaces it.
-                ProcessActionField = (s, o) => {
+                ProcessAction = (s, o) => {
                     var result = old(s, o);
                     action();
                     return result;
@@ -46,7 +46,7 @@ namespace EasyMock.Fluent.Internals {
         /// Throws if nothing was added, since the chain is still null.
         /// </summary>
         internal object Run(object[] arguments) {
-            return ProcessActionField(MethodNameField, arguments);
+            return ProcessAction(MethodName, arguments);
         }
     }
 }
