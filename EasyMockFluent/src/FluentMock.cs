@@ -133,7 +133,7 @@ namespace EasyMock.Fluent
             // Each property starts from its type's default: null, or zero for a value type, so a
             // getter called before any set can be unboxed.
             foreach (PropertyInfo p in typeof(T).GetProperties())
-                Handler.EnablePropertyBehavior(GetPropertyInfo(p.Name), p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : null);
+                Handler.EnablePropertyBehavior(p, p.PropertyType.IsValueType ? Activator.CreateInstance(p.PropertyType) : null);
             return this;
         }
 
